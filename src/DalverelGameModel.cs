@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Singleton game model. Boards are indexed [column, row], with row 0 at the top, next to the lock
@@ -41,7 +42,7 @@ public class DalverelGameModel : MonoBehaviour {
     /// pushing tiles up.
     /// </summary>
     public DalverelMovableObject[,] gridLocks = new DalverelMovableObject[columns, rows];
-    public ArrayList backTiles = new ArrayList();
+    public List<DalverelMovableObject> backTiles = new List<DalverelMovableObject>();
     public ArrayList walls = new ArrayList();
 
     public Transform[] allLocksTrans;
