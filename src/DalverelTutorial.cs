@@ -238,6 +238,7 @@ public class DalverelTutorial : MonoBehaviour {
             setOpacity();
 
             increaseOpacity = true;
+            DalverelGameModel.state = DalverelGameModel.State.InTutorial;
             
             // The board edits below are cumulative: each phase builds on tiles placed in earlier
             // phases, so phases must run in order without skipping.
