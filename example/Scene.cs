@@ -59,29 +59,12 @@ public static class Scene
 
 		Script<DalverelGameView>(scripts);
 
-		DalverelGUI gui = Script<DalverelGUI>(scripts);
-		gui.styleTop = Style("styleTop");
-		gui.styleScoreLabel = Style("styleScoreLabel");
-		gui.styleMenuLabel = Style("styleMenuLabel");
+		// Every GUIStyle field gets a style whose background is named after it, as the scene's serialized styles.
+		DalverelGUI gui = Styled(Script<DalverelGUI>(scripts));
 		gui.soundOn = Art<Texture2D>("soundOn");
 		gui.soundOff = Art<Texture2D>("soundOff");
-		gui.styleSoundLabel = new GUIStyle { normal = { background = gui.soundOn } };
-		gui.styleAppStore = Style("styleAppStore");
-		gui.stylePlayStore = Style("stylePlayStore");
-		gui.styleScoreLabelBack = Style("styleScoreLabelBack");
-		gui.styleMenuLabelBack = Style("styleMenuLabelBack");
-		gui.styleMainMenuBack = Style("styleMainMenuBack");
-		gui.styleMainMenuButtons = Style("styleMainMenuButtons");
-		gui.styleTutorialSkipButton = Style("styleTutorialSkipButton");
-		gui.styleGameOverMenuBack = Style("styleGameOverMenuBack");
-		gui.styleGameOverScoreLabelBack = Style("styleGameOverScoreLabelBack");
-		gui.styleGameOverMenuButtons = Style("styleGameOverMenuButtons");
-		gui.styleGameOverShare = Style("styleGameOverShare");
-		gui.styleGameOverShareTwitter = Style("styleGameOverShareTwitter");
-
-		DalverelDialogBox dialog = Script<DalverelDialogBox>(scripts);
-		dialog.styleWindowBack = Style("styleWindowBack");
-		dialog.styleWindowButtons = Style("styleWindowButtons");
+		gui.styleSoundLabel.normal.background = gui.soundOn;
+		Styled(Script<DalverelDialogBox>(scripts));
 
 		DalverelAudioHandler audio = Script<DalverelAudioHandler>(scripts);
 		audio.sound1 = Art<AudioClip>("sound1");
@@ -121,7 +104,13 @@ public static class Scene
 		return art;
 	}
 
-	static GUIStyle Style(string name) => new GUIStyle { normal = { background = Art<Texture2D>(name) } };
+	static T Styled<T>(T script)
+	{
+		foreach (System.Reflection.FieldInfo field in typeof(T).GetFields())
+			if (field.FieldType == typeof(GUIStyle))
+				field.SetValue(script, new GUIStyle { normal = { background = Art<Texture2D>(field.Name) } });
+		return script;
+	}
 
 	static T Script<T>(GameObject parent) where T : MonoBehaviour, new()
 	{

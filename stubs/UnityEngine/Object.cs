@@ -1,7 +1,6 @@
 // A plain stand-in of the Unity engine, not Unity itself: written from the calls that src/, example/ and
 // tests/ make, with only those members. This file: objects, game objects, components and transforms.
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -24,11 +23,6 @@ namespace UnityEngine
 				return;
 			if (obj is GameObject go)
 				go.DestroyTree();
-			else if (obj is Component c)
-			{
-				c.gameObject.components.Remove(c);
-				c.destroyed = true;
-			}
 			else
 				obj.destroyed = true;
 		}
@@ -40,7 +34,6 @@ namespace UnityEngine
 			GameObject copy = ((GameObject)original).Clone(null);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			copy.Awaken();
 			return copy;
 		}
 	}
@@ -140,12 +133,7 @@ namespace UnityEngine
 			copy.transform.localScale = transform.localScale;
 			foreach (Component c in components)
 				if (c != transform)
-				{
-					Component cc = c.CopyFor(copy);
-					copy.components.Add(cc);
-					if (cc is MonoBehaviour b)
-						Engine.behaviours.Add(b);
-				}
+					copy.components.Add(c.CopyFor(copy));
 			foreach (Transform child in transform.children)
 				child.gameObject.Clone(copy.transform);
 			return copy;

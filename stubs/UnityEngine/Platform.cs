@@ -16,7 +16,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Space, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{

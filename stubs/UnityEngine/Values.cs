@@ -83,7 +83,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random source = new System.Random();
+		static readonly System.Random source = new System.Random();
 
 		// max is exclusive.
 		public static int Range(int min, int max) => source.Next(min, max);
