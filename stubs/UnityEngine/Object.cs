@@ -65,20 +65,14 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component, new()
 		{
-			T c = new T();
-			Attach(c);
-			return c;
-		}
-
-		void Attach(Component c)
-		{
-			c.gameObject = this;
+			T c = new T { gameObject = this };
 			components.Add(c);
 			if (c is MonoBehaviour b)
 			{
 				Engine.behaviours.Add(b);
 				Awaken();
 			}
+			return c;
 		}
 
 		public T GetComponent<T>() where T : Component
