@@ -95,7 +95,7 @@ public class DalverelColors {
 			lockColor.b = (1f - lockColor.b) * 0.25f;
 		}
 		
-		return new Color(1 - lockColor.r * 0.25f, 1 - lockColor.g * 0.25f, 1 - lockColor.b * 0.25f, 1f);
+		return new Color(lockColor.r, lockColor.g, lockColor.b, 1f);
 	}
 	
 	public static Color HSVToRGB(float H, float S, float V)

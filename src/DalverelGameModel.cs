@@ -68,14 +68,14 @@ public class DalverelGameModel : MonoBehaviour {
     }
 
     /// <summary>
-    /// If a second model is created, its object is destroyed, but Instance is still reassigned to
-    /// it.
+    /// If a second model is created, it destroys its own object and Instance stays on the first.
     /// </summary>
     private void Awake()
     {
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);
@@ -219,7 +219,8 @@ public class DalverelGameModel : MonoBehaviour {
 					state = State.WaitingForInput;
 				} else
 				{
-					state = State.GameOver;
+					// The new tile filled the board: this saves the best level and sets GameOver.
+					checkIfGameCanContinue();
 					// The splash starts fully transparent. Fading it in is left to other code.
 					splash = Instantiate(GameOverSplash, GameOverSplash.transform.position, GameOverSplash.transform.rotation) as GameObject;
 					splash.GetComponentInChildren<MeshRenderer>().sortingLayerName = "Splash";

@@ -38,6 +38,7 @@ public class DalverelGameView : MonoBehaviour
 				{
 						// If that is the case, we destroy other instances
 						Destroy(gameObject);
+						return;
 				}
 			
 				// Here we save our singleton instance

@@ -16,6 +16,7 @@ public class DalverelParticleHandler : MonoBehaviour
 				if (Instance != null && Instance != this) {
 						// If that is the case, we destroy other instances
 						Destroy (gameObject);
+						return;
 				}
 			
 				// Here we save our singleton instance
