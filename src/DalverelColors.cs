@@ -37,18 +37,16 @@ public class DalverelColors {
 		float hue = 0.01f * level;
 		float saturation = 0.5f + 0.01f * level;
 		float value = 0.7f;
-		HSBColor bgColor = new HSBColor (hue, saturation, value, 1f);
 		
-		return HSVToRGB(bgColor.h, bgColor.s, bgColor.b);
+		return HSVToRGB(hue, saturation, value);
 	}
 	
 	public static Color lockColorValuesForLevel(int level) {
 		float hue = 0.01f * level;
 		float saturation = 0.5f + 0.01f * level;
 		float value = 0.4f;
-		HSBColor bgColor = new HSBColor (hue, saturation, value, 1f);
 		
-		return HSVToRGB(bgColor.h, bgColor.s, bgColor.b);
+		return HSVToRGB(hue, saturation, value);
 	}
 	
 	// Abstraction tile colors; using complementary colors for labels
@@ -110,7 +108,7 @@ public class DalverelColors {
 	         // Each sixth of hue is one sector, with mod the position inside it. H = 0.05, V =
 	         // 0.7, S = 0.55 gives sector 1 and the colour (0.7, 0.43, 0.315).
 	         float Hval = H*6f;
-	         int sel = (int)Mathf.FloorToInt(Hval);
+	         int sel = Mathf.FloorToInt(Hval);
 	         float mod = Hval - sel;
 	         float v1 = V * (1 - S);
 	         float v2 = V * (1 - S * mod);

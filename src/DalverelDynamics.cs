@@ -33,7 +33,7 @@ public class DalverelDynamics {
     }
 
     public static float tileTotal() {
-        return lockTotal() * (1.25f + (float)_level * 0.002f);
+        return lockTotal() * (1.25f + _level * 0.002f);
     }
 
     public static float tileAvg() {
