@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Singleton game model. Boards are indexed [column, row], with row 0 at the top, next to the lock
-/// grid. The matching transform arrays are flat and ordered row * 4 + column.
+/// grid. The matching transform arrays are flat and ordered row * columns + column.
 /// </summary>
 public class DalverelGameModel : MonoBehaviour {
 
@@ -291,7 +291,7 @@ public class DalverelGameModel : MonoBehaviour {
                     {
                         gridGame[k, j].value = gridGame[k + 1, j].value;
                         gridGame[k + 1, j].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[j * 4 + k];
+                        gridGame[i, j].targetTransform = allTilesTrans[j * columns + k];
                         areTilesMoved = true;
                     }
                     else if (gridGame[k, j].value == gridGame[k + 1, j].value && gridGame[k, j].mergeable)
@@ -313,7 +313,7 @@ public class DalverelGameModel : MonoBehaviour {
                         gridGame[k + 1, j].value = 0;
                         // The target is stored on the tile's starting cell, not on the cell it
                         // landed in. The view animates from the old position to this transform.
-                        gridGame[i, j].targetTransform = allTilesTrans[j * 4 + k];
+                        gridGame[i, j].targetTransform = allTilesTrans[j * columns + k];
                         areTilesMoved = true;
                         break;
                     }
@@ -341,7 +341,7 @@ public class DalverelGameModel : MonoBehaviour {
                     {
                         gridGame[k, j].value = gridGame[k - 1, j].value;
                         gridGame[k - 1, j].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[j * 4 + k];
+                        gridGame[i, j].targetTransform = allTilesTrans[j * columns + k];
                         areTilesMoved = true;
                     }
                     else if (gridGame[k, j].value == gridGame[k - 1, j].value && gridGame[k, j].mergeable)
@@ -358,7 +358,7 @@ public class DalverelGameModel : MonoBehaviour {
                         }
                         gridGame[k, j].popOnFirstDraw = true;
                         gridGame[k - 1, j].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[j * 4 + k];
+                        gridGame[i, j].targetTransform = allTilesTrans[j * columns + k];
                         areTilesMoved = true;
                         break;
                     }
@@ -380,7 +380,7 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 gridGame[i, 0].value = -1;
 
-                gridGame[i, 0].targetTransform = allLocksTrans[4 * 3 + i];
+                gridGame[i, 0].targetTransform = allLocksTrans[columns * 3 + i];
                 gridGame[i, 0].shouldFade = true;
                 DalverelGameView.isFading = true;
                 gridLocks[i, 3].lockValue = 0;
@@ -413,7 +413,7 @@ public class DalverelGameModel : MonoBehaviour {
                     {
                         gridGame[i, k].value = gridGame[i, k + 1].value;
                         gridGame[i, k + 1].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[k * 4 + i];
+                        gridGame[i, j].targetTransform = allTilesTrans[k * columns + i];
                         areTilesMoved = true;
 
                     }
@@ -431,7 +431,7 @@ public class DalverelGameModel : MonoBehaviour {
                         }
                         gridGame[i, k].popOnFirstDraw = true;
                         gridGame[i, k + 1].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[k * 4 + i];
+                        gridGame[i, j].targetTransform = allTilesTrans[k * columns + i];
                         areTilesMoved = true;
                         break;
                     }
@@ -459,7 +459,7 @@ public class DalverelGameModel : MonoBehaviour {
                     {
                         gridGame[i, k].value = gridGame[i, k - 1].value;
                         gridGame[i, k - 1].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[k * 4 + i];
+                        gridGame[i, j].targetTransform = allTilesTrans[k * columns + i];
                         areTilesMoved = true;
                     }
                     else if (gridGame[i, k].value == gridGame[i, k - 1].value && gridGame[i, k].mergeable)
@@ -476,7 +476,7 @@ public class DalverelGameModel : MonoBehaviour {
                         }
                         gridGame[i, k].popOnFirstDraw = true;
                         gridGame[i, k - 1].value = 0;
-                        gridGame[i, j].targetTransform = allTilesTrans[k * 4 + i];
+                        gridGame[i, j].targetTransform = allTilesTrans[k * columns + i];
                         areTilesMoved = true;
                         break;
                     }
@@ -558,7 +558,7 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 if (gridGame[j, i].value > 0)
                 {
-                    Transform temp = allTilesTrans[i * 4 + j];
+                    Transform temp = allTilesTrans[i * columns + j];
                     int value = gridGame[j, i].value;
                     gridGame[j, i].gameObject = Instantiate(GameTile1, temp.position, temp.rotation) as GameObject;
                     gridGame[j, i].gameObject.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
@@ -588,7 +588,7 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 if (gridLocks[j, i].lockValue != 0)
                 {
-                    Transform temp = allLocksTrans[i * 4 + j];
+                    Transform temp = allLocksTrans[i * columns + j];
                     int value = gridLocks[j, i].lockValue;
                     gridLocks[j, i].gameObject = Instantiate(GameTile1, temp.position, temp.rotation) as GameObject;
                     gridLocks[j, i].gameObject.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
@@ -715,9 +715,9 @@ public class DalverelGameModel : MonoBehaviour {
     {
         int minimum = getMinimumTileOnBoard();
         int chosen = 0;
-        // Subtracting 4 undoes the four initLocks calls. This gives the level of the lock set
-        // currently in the bottom row.
-        int avg = createLockLevel - 4;
+        // Subtracting rows undoes the createLocks calls of initLocks, one for each lock row. This
+        // gives the level of the lock set currently in the bottom row.
+        int avg = createLockLevel - rows;
         DalverelDynamics.setLevel(avg);
         float tileAvg = DalverelDynamics.tileAvg();
         int floorTileAvg = (int)tileAvg;
@@ -773,8 +773,8 @@ public class DalverelGameModel : MonoBehaviour {
         // or the loop never ends.
         do
         {
-            number1 = UnityEngine.Random.Range(0, 4);
-            number2 = UnityEngine.Random.Range(0, 4);
+            number1 = UnityEngine.Random.Range(0, columns);
+            number2 = UnityEngine.Random.Range(0, rows);
             value = generateWithMinTileOnBoard();
         } while (gridGame[number1, number2].value != 0);
         gridGame[number1, number2].value = value;
@@ -928,7 +928,7 @@ public class DalverelGameModel : MonoBehaviour {
             selectedPowers.RemoveAt(0);
         }
         ArrayList helperIndexes = new ArrayList();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < columns; i++)
         {
             helperIndexes.Add(i);
         }
@@ -1030,9 +1030,9 @@ public class DalverelGameModel : MonoBehaviour {
 
     public void clearPopUps()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < columns; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < rows; j++)
             {
                 DalverelGameModel.Instance.gridGame[i, j].popOnFirstDraw = false;
             }
@@ -1041,9 +1041,9 @@ public class DalverelGameModel : MonoBehaviour {
 
     public bool shouldPlayMergeSound()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < columns; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < rows; j++)
             {
                 if (DalverelGameModel.Instance.gridGame[i, j].popOnFirstDraw)
                 {
