@@ -558,9 +558,9 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 if (gridGame[j, i].value > 0)
                 {
-                    Transform temp = allTilesTrans[i * columns + j];
+                    Transform anchor = allTilesTrans[i * columns + j];
                     int value = gridGame[j, i].value;
-                    gridGame[j, i].gameObject = Instantiate(GameTile1, temp.position, temp.rotation) as GameObject;
+                    gridGame[j, i].gameObject = Instantiate(GameTile1, anchor.position, anchor.rotation) as GameObject;
                     gridGame[j, i].gameObject.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
                     gridGame[j, i].gameObject.GetComponentInChildren<MeshRenderer>().sortingLayerName = "DiceTileNumbers";
                     gridGame[j, i].gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "DiceTiles";
@@ -588,9 +588,9 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 if (gridLocks[j, i].lockValue != 0)
                 {
-                    Transform temp = allLocksTrans[i * columns + j];
+                    Transform anchor = allLocksTrans[i * columns + j];
                     int value = gridLocks[j, i].lockValue;
-                    gridLocks[j, i].gameObject = Instantiate(GameTile1, temp.position, temp.rotation) as GameObject;
+                    gridLocks[j, i].gameObject = Instantiate(GameTile1, anchor.position, anchor.rotation) as GameObject;
                     gridLocks[j, i].gameObject.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
                     gridLocks[j, i].gameObject.GetComponentInChildren<MeshRenderer>().sortingLayerName = "LockTileNumbers";
                     gridLocks[j, i].gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "LockTiles";
@@ -616,11 +616,11 @@ public class DalverelGameModel : MonoBehaviour {
             {
                 Vector3 position = new Vector3(-1.05f + 0.7f * j, -1.05f + 0.7f * i, 0);
                 Quaternion rotation = new Quaternion(0, 0, 0, 0);
-                DalverelMovableObject temp = new DalverelMovableObject();
-                temp.gameObject = (Instantiate(EmptyTile, position, rotation) as GameObject).gameObject;
-                temp.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "BoardTiles"; 
-                temp.gameObject.GetComponent<SpriteRenderer>().color = new Color(139 / 255f, 104f / 255f, 86 / 255f);
-                backTiles.Add(temp);
+                DalverelMovableObject backTile = new DalverelMovableObject();
+                backTile.gameObject = Instantiate(EmptyTile, position, rotation) as GameObject;
+                backTile.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "BoardTiles"; 
+                backTile.gameObject.GetComponent<SpriteRenderer>().color = new Color(139 / 255f, 104f / 255f, 86 / 255f);
+                backTiles.Add(backTile);
             }
         }
     }
@@ -766,18 +766,18 @@ public class DalverelGameModel : MonoBehaviour {
 
     private void generateRandomTile()
     {
-        int number1;
-        int number2;
+        int column;
+        int row;
         int value;
         // This retries random cells until it finds an empty one. At least one cell must be empty,
         // or the loop never ends.
         do
         {
-            number1 = UnityEngine.Random.Range(0, columns);
-            number2 = UnityEngine.Random.Range(0, rows);
+            column = UnityEngine.Random.Range(0, columns);
+            row = UnityEngine.Random.Range(0, rows);
             value = generateWithMinTileOnBoard();
-        } while (gridGame[number1, number2].value != 0);
-        gridGame[number1, number2].value = value;
+        } while (gridGame[column, row].value != 0);
+        gridGame[column, row].value = value;
     }
 
     private void inputAccomplished()
@@ -872,7 +872,7 @@ public class DalverelGameModel : MonoBehaviour {
                 }
             }
         }
-        return false; ;
+        return false;
     }
 
     /// <summary>
@@ -883,15 +883,15 @@ public class DalverelGameModel : MonoBehaviour {
         Quaternion rotation = new Quaternion(0, 0, 0, 0);
         for (int i = 0; i < 14; i++)
         {
-            GameObject temp;
+            GameObject sampleTile;
             Vector3 position = new Vector3(-4.6f, -4.75f + 0.7f * i, 0);
-            temp = Instantiate(GameTile1, position, rotation) as GameObject;
-            temp.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
-            temp.GetComponentInChildren<MeshRenderer>().sortingLayerName = "LevelNumbers2";
-            temp.GetComponent<SpriteRenderer>().sortingLayerName = "LevelNumbers";
-            temp.GetComponent<SpriteRenderer>().color = new Color(78 / 255f, (95f + i * colMult * 2) / 255f, (92f - i * colMult) / 255f);
-            temp.GetComponentInChildren<TextMesh>().text = "" + Mathf.Pow(2, i);
-            temp.GetComponentInChildren<TextMesh>().transform.localScale = new Vector3(0.2f - 0.01f * i, 0.2f - 0.01f * i, 0f);
+            sampleTile = Instantiate(GameTile1, position, rotation) as GameObject;
+            sampleTile.transform.localScale = new Vector3(0.22f, 0.22f, 0f);
+            sampleTile.GetComponentInChildren<MeshRenderer>().sortingLayerName = "LevelNumbers2";
+            sampleTile.GetComponent<SpriteRenderer>().sortingLayerName = "LevelNumbers";
+            sampleTile.GetComponent<SpriteRenderer>().color = new Color(78 / 255f, (95f + i * colMult * 2) / 255f, (92f - i * colMult) / 255f);
+            sampleTile.GetComponentInChildren<TextMesh>().text = "" + Mathf.Pow(2, i);
+            sampleTile.GetComponentInChildren<TextMesh>().transform.localScale = new Vector3(0.2f - 0.01f * i, 0.2f - 0.01f * i, 0f);
         }
 
     }
@@ -908,13 +908,13 @@ public class DalverelGameModel : MonoBehaviour {
 
         // The shifted total is read as a bitmask. Bit n becomes the lock exponent tileAvg + n. For
         // tileAvg 2 and total 44, the mask is 11 = 1011b, which gives the powers 2, 3 and 5.
-        int temp = lockTotal >> tileAvg;
+        int mask = lockTotal >> tileAvg;
         selectedPowers = new ArrayList();
         int pow = tileAvg;
-        while (temp > 0)
+        while (mask > 0)
         {
-            int bit = temp % 2;
-            temp >>= 1;
+            int bit = mask % 2;
+            mask >>= 1;
             if (bit > 0)
             {
                 selectedPowers.Add(pow);
@@ -1018,7 +1018,7 @@ public class DalverelGameModel : MonoBehaviour {
         state = State.Loaded;
         Debug.Log("state loaded");
         initLocks();
-        instantiateWalls(); ;
+        instantiateWalls();
     }
 
     public void startTutorial()
