@@ -201,9 +201,9 @@ public class DalverelDialogBox : MonoBehaviour {
 		Color[] colors = style.normal.background.GetPixels();
 		for(int i = 0; i < colors.Length; ++i)
 	    {
-			float tmp = colors[i].a;
+			float prevAlpha = colors[i].a;
 	        colors[i] = color;
-			colors[i].a = tmp;
+			colors[i].a = prevAlpha;
 	    }
 		
 		style.normal.background.SetPixels(colors);

@@ -90,9 +90,9 @@ public class DalverelGUI : MonoBehaviour
 		styleTutorialSkipButton.fontSize = (int) (DalverelGameModel.tileHeight / 3.2f);
 		// Skip button uses the level-0 tile colour at 40% opacity so it stays faint over the
 		// tutorial.
-		Color altpunkt1YaziRenk = DalverelColors.colorTileBackgroundForLevel (0);
-		altpunkt1YaziRenk.a = 0.4f;
-		styleTutorialSkipButton.normal.textColor = altpunkt1YaziRenk;
+		Color skipButtonTextColor = DalverelColors.colorTileBackgroundForLevel (0);
+		skipButtonTextColor.a = 0.4f;
+		styleTutorialSkipButton.normal.textColor = skipButtonTextColor;
 		styleGameOverScoreLabelBack.fontSize = (int) (DalverelGameModel.tileHeight / 2.8f);
 		styleGameOverMenuButtons.fontSize = (int) (DalverelGameModel.tileHeight / 2.8f);
 		styleGameOverMenuButtons.normal.textColor = DalverelColors.colorTileBackgroundForLevel (0);

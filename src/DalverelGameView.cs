@@ -235,7 +235,7 @@ public class DalverelGameView : MonoBehaviour
 						// wall; the tiles then start rising.
 						if(isWallTriggered == false) {
 								Destroy(((DalverelMovableObject)DalverelGameModel.Instance.walls[0]).gameObject);
-								DalverelGameModel.Instance.walls.Remove((DalverelMovableObject)DalverelGameModel.Instance.walls[0]);
+								DalverelGameModel.Instance.walls.Remove(DalverelGameModel.Instance.walls[0]);
 								moveTilesUp();
 						}
 				}
@@ -331,23 +331,23 @@ public class DalverelGameView : MonoBehaviour
             {
                 for (int y = 0; y < gridLocks_y; y++)
                 {
-                    DalverelMovableObject _object = gridLocks[x, y];
-                    if (_object.gameObject != null)
+                    DalverelMovableObject lockTile = gridLocks[x, y];
+                    if (lockTile.gameObject != null)
                     {
-                        _object.gameObject.transform.position = new Vector3(
-                                _object.gameObject.transform.position.x,
-                                _object.gameObject.transform.position.y-0.06f,
-                                _object.gameObject.transform.position.z);
-                        if (_object.gameObject.transform.position.y > _object.target.y)
+                        lockTile.gameObject.transform.position = new Vector3(
+                                lockTile.gameObject.transform.position.x,
+                                lockTile.gameObject.transform.position.y-0.06f,
+                                lockTile.gameObject.transform.position.z);
+                        if (lockTile.gameObject.transform.position.y > lockTile.target.y)
                         {
                             isEverythingMovingDown = true;
                         }
                         else
                         {
-                            _object.gameObject.transform.position = new Vector3(
-                                _object.gameObject.transform.position.x,
-                                _object.target.y,
-                                _object.gameObject.transform.position.z);
+                            lockTile.gameObject.transform.position = new Vector3(
+                                lockTile.gameObject.transform.position.x,
+                                lockTile.target.y,
+                                lockTile.gameObject.transform.position.z);
                         }
                     }
                 }
@@ -513,10 +513,10 @@ public class DalverelGameView : MonoBehaviour
 		int gridLocks_y = gridLocks.GetLength (1);
 		for (int x = 0; x < gridLocks_x; x++) {
 			for (int y = 0; y < gridLocks_y; y++) {
-				DalverelMovableObject _object = gridLocks [x, y];
-				if (_object.gameObject != null) {
-						_object.target = _object.gameObject.transform.position;
-						_object.target.y -= 0.7f;
+				DalverelMovableObject lockTile = gridLocks [x, y];
+				if (lockTile.gameObject != null) {
+						lockTile.target = lockTile.gameObject.transform.position;
+						lockTile.target.y -= 0.7f;
 				}
     		}
 		}
